@@ -29,7 +29,7 @@ public class FrontEnd_InternalChatMessages : System.Web.UI.Page, System.Web.Sess
     
     private System.Data.DataTable dtNew = new System.Data.DataTable();
     
-    private string colSeqdb = "nMsgCode|sAlphaChar|nErrorCode|nErrorCode|nTimeStamp|nActionCode|nUserNo|sSubject|nMessageLength|sMessage";
+    private string colSeqdb = "nMsgCode|sAlphaChar|nErrorCode|nTimeStamp|nActionCode|nUserNo|sSubject|nMessageLength|sMessage";
     
     private string colSeq = "nMsgCode|sAlphaChar|nErrorCode|nTimeStamp|nActionCode|nUserNo|sSubject|nMessageLength|sMessage";
     
