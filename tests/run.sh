@@ -21,7 +21,7 @@ check base64 "$(ask -d type=1 --data-urlencode "enct=$(printf %s "$db&UserList=3
 key=$(printf %s "$(grep -o 'value="[^"]*"' src/Web.config | cut -d'"' -f2)" | md5sum | cut -c1-32)
 enct=$(printf %s "$db&UserList=1&TimeStamp=150" | openssl enc -des-ede -K $key -nosalt -base64 -A)
 check tripledes "$(ask -d type=2 --data-urlencode "enct=$enct")" '2|B|0|200|5|1|Hi|8|hi there|'
-check masked "$(log ErrorLog | grep -c '\*\*\*\*')$(log ErrorLog | grep -c secret)" 30
+check masked "$(log ErrorLog | grep -o 'DBPWD=[^&]*' | sort -u)" 'DBPWD=****'
 check no-row "$(ask -d "$db&UserList=9&TimeStamp=0")" ''
 check wrong-password "$(ask -d "${db/secret/wrong}&UserList=1&TimeStamp=0")$(log FE | grep -c 'Access denied')" 1
 check not-base64 "$(ask -d type=2 -d enct=@@)$(log FE | grep -c FormatException)" 1
