@@ -112,15 +112,11 @@ public class FrontEnd_InternalChatMessages : System.Web.UI.Page, System.Web.Sess
                     }
                 }
                 string connStr = string.Empty;
-                connStr = string.Concat(new string[] {
-                            "Server=",
-                            this.DBIP,
-                            "; DataBase=",
-                            this.DBName,
-                            "; Uid=",
-                            this.DBUID,
-                            "; Pwd=",
-                            this.DBPWD});
+                connStr = new System.Data.Common.DbConnectionStringBuilder() {
+                            { "Server", this.DBIP },
+                            { "DataBase", this.DBName },
+                            { "Uid", this.DBUID },
+                            { "Pwd", this.DBPWD }}.ConnectionString;
                 Microsoft.Practices.EnterpriseLibrary.Data.Database db = Microsoft.Practices.EnterpriseLibrary.Data.DatabaseFactory.CreateDatabase(connStr, true);
                 this.dsRes = db.ExecuteDataSet("stp_GetInternalChatMessages", this.UserList, this.TimeStamp);
                 if (((this.dsRes != null) 
@@ -140,6 +136,7 @@ public class FrontEnd_InternalChatMessages : System.Web.UI.Page, System.Web.Sess
                 }
                 else {
                     this.strRes = "No record found";
+                    this.Page.Response.Write(this.strRes);
                 }
             }
             catch (System.Exception Ex) {

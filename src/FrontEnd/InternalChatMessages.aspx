@@ -1,1 +1,1 @@
-<%@ Page Language="C#" Inherits="FrontEnd_InternalChatMessages" %>
+<%@ Page Language="C#" ContentType="text/plain" Inherits="FrontEnd_InternalChatMessages" %>
