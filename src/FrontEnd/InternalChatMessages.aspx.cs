@@ -46,11 +46,11 @@ public class FrontEnd_InternalChatMessages : System.Web.UI.Page, System.Web.Sess
     public bool InternalChatMessages() {
         if ((Request.QueryString["param"] == null)) {
             try {
-                string type = System.Convert.ToString(Request.QueryString["type"]);
+                string type = Request.QueryString["type"];
                 if ((((type == "1") 
                             || (type == "2")) 
                             && (Request.QueryString["enct"] != null))) {
-                    string enctype = System.Convert.ToString(Request.QueryString["enct"]);
+                    string enctype = Request.QueryString["enct"];
                     if ((type == "1")) {
                         string decctstr = string.Empty;
                         byte[] base64bytes = null;
@@ -74,8 +74,7 @@ public class FrontEnd_InternalChatMessages : System.Web.UI.Page, System.Web.Sess
                 }
                 else {
                     this.nvQS = Request.QueryString;
-                    FT.GenericBL.ErrorLog.WriteLog("InternalChatMessages.aspx", "1.Backworrd Compatible", string.Join("|", new object[] {
-                                MaskPassword(this.nvQS)}));
+                    FT.GenericBL.ErrorLog.WriteLog("InternalChatMessages.aspx", "1.Backworrd Compatible", MaskPassword(this.nvQS));
                 }
                 if ((this.nvQS["DBIP"] != null)) {
                     this.DBIP = this.nvQS["DBIP"].Trim();
@@ -108,7 +107,7 @@ public class FrontEnd_InternalChatMessages : System.Web.UI.Page, System.Web.Sess
                 if ((splitSeq.Length > 0)) {
                     int i;
                     for (i = 0; (i < splitSeq.Length); i = (i + 1)) {
-                        this.dtNew.Columns.Add(splitSeq[i].Trim().ToString());
+                        this.dtNew.Columns.Add(splitSeq[i].Trim());
                     }
                 }
                 string connStr = string.Empty;
@@ -127,10 +126,10 @@ public class FrontEnd_InternalChatMessages : System.Web.UI.Page, System.Web.Sess
                         this.dtNew.Rows.Add(dr);
                         int k;
                         for (k = 0; (k < splitSeq.Length); k = (k + 1)) {
-                            this.dtNew.Rows[j][splitSeq[k].Trim().ToString()] = this.dsRes.Tables[0].Rows[j][dbSplitSeq[k].Trim().ToString()];
+                            this.dtNew.Rows[j][splitSeq[k].Trim()] = this.dsRes.Tables[0].Rows[j][dbSplitSeq[k].Trim()];
                         }
                     }
-                    this.strRes = ProcessDataTable(this.dtNew, System.Convert.ToString(this.colsep), System.Convert.ToString(this.rowsep));
+                    this.strRes = ProcessDataTable(this.dtNew, this.colsep, this.rowsep);
                     this.Page.Response.Write(this.strRes);
                     return true;
                 }
